@@ -1,0 +1,1 @@
+<%@ WebService Language="C#" CodeBehind="ServiceDiscovery.asmx.cs" Class="Melnotro.DxpAppServer.ServiceDiscovery.ServiceDiscovery" %>
