@@ -139,11 +139,9 @@ namespace Melnotro.DxpAppServer.ServiceDiscovery {
                         // configured port unchanged.
                         if (isWellKnownPort||isWellKnownHttpsPort)
                         {
-                            // Plain text replace of every occurrence of the port digits, so they
-                            // can also change inside the host or path. It is skipped when the
-                            // configured URL has no explicit port, since the default port's digits
-                            // do not appear in the string.
-                            serviceOuterUrl = serviceOuterUrl.Replace(serviceOuterUri.Port.ToString(), HttpContext.Current.Request.Url.Port.ToString());
+                            // Sets the port of the address alone, also where the configured URL
+                            // names none; host and path are left as they are.
+                            serviceOuterUrl = new UriBuilder(serviceOuterUrl) { Port = HttpContext.Current.Request.Url.Port }.Uri.AbsoluteUri;
                         }                       
                     }
 
@@ -154,10 +152,9 @@ namespace Melnotro.DxpAppServer.ServiceDiscovery {
                         // adjusted together or not at all.
                         if (isWellKnownPort||isWellKnownHttpsPort)
                         {                            
-                            // Replaces every occurrence of the scheme text, not only the prefix.
-                            // For example "http" to "https" also turns "https" elsewhere in the
-                            // URL into "httpss".
-                            serviceOuterUrl = serviceOuterUrl.Replace(serviceOuterUri.Scheme, HttpContext.Current.Request.Url.Scheme);
+                            // Sets the scheme of the address alone, not the same text in its path
+                            // or query.
+                            serviceOuterUrl = new UriBuilder(serviceOuterUrl) { Scheme = HttpContext.Current.Request.Url.Scheme }.Uri.AbsoluteUri;
                         }
                     }
 

@@ -45,7 +45,7 @@ namespace Melnotro.DxpAppServer.ServiceDiscovery.Tests {
         [Theory]
         // Over https on HttpsPort, scheme and port follow the request.
         [InlineData("https://127.0.0.1:8443", "IDS", "https://127.0.0.1:8443/ids/")]
-        // On Port, a service on another host and port gets the request's port and keeps its host.
+        // On Port, a service on another host with no port in its URL gets the request's port and keeps its host.
         [InlineData("http://127.0.0.1:8080", "DSS", "http://storage.example.net:8080/dss/")]
         // On a port that is neither, port and scheme stay as configured; localhost is still turned.
         [InlineData("http://127.0.0.1:8081", "IDS", "http://127.0.0.1:8080/ids/")]
